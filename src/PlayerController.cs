@@ -185,6 +185,7 @@ public class PlayerController : MonoBehaviour
                     JumpTimer = 0.0f;
                     this.ChangeState(PlayerState.Jumping);
                     isJumping = true;
+                    Audio.Stop();
                 }
                 break;
             case PlayerState.Attacking:
