@@ -51,9 +51,10 @@ public class Game
         Send("FixedUpdate");
         float y = Player?.transform.position.y ?? 0.0f;
         Physics2D.Simulate(Time.deltaTime);
-        if (Player != null && words.Contains("ground") && Player.Body.velocity.y < 0.0f)
+        float rise = Player?.Body.velocity.y ?? 0.0f;
+        if (words.Contains("ground") && rise < 0.0f || words.Contains("ceiling") && rise > 0.0f)
         {
-            // The ground stops the player sinking.
+            // The ground stops the player sinking, and a low ceiling stops them rising.
             Player.Body.velocity = new Vector2(Player.Body.velocity.x, 0.0f);
             Player.transform.position = new Vector2(Player.transform.position.x, y);
         }

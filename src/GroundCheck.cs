@@ -19,9 +19,10 @@ public class GroundCheck : MonoBehaviour
     {
         if (collision.CompareTag("Ground"))
         {
-            // Landing refills the grace period and ends any jump state.
+            // Landing refills the grace period and ends any jump or run state.
             Player.CoyoteTimer = Player.CoyoteTimerMax;
             Player.ChangeState(PlayerState.Base);
+            Player.SpeedIndex = 0;
             Player.isGrounded = true;
         }
     }

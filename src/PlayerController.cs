@@ -24,7 +24,7 @@ public class PlayerController : MonoBehaviour
     /// SpeedIndex 0 is walking and 1 is running, so the array needs at least two entries.
     /// </summary>
     [SerializeField] private float[] Speed;
-    [SerializeField] private int SpeedIndex;
+    [SerializeField] public int SpeedIndex;
     
     [SerializeField] private int HP;
 
@@ -150,6 +150,11 @@ public class PlayerController : MonoBehaviour
                     {
                         isJumping = false;
                         Body.velocity = new Vector2(Body.velocity.x, Body.velocity.y / 2);
+                    }
+                    // A jump stopped short by a ceiling has no upward speed to halve, but still ends.
+                    else if (isGrounded == false)
+                    {
+                        isJumping = false;
                     }
                 }
                 break;

@@ -51,6 +51,8 @@ public class GameTests
         Assert.Contains("vel (0.00, 4.51)", game.Frame(""));
         game = Play(["ground", "ground jump", .. Repeat("jump", 65)]);
         Assert.Contains("vel (0.00, -0.95)", game.Frame(""));
+        game = Play("ground", "ground jump", "jump ceiling", "jump ceiling", "ceiling");
+        Assert.Contains("vel (0.00, -0.20)", game.Frame(""));
     }
 
     [Fact]
@@ -82,6 +84,8 @@ public class GameTests
         Game game = Play("ground", "right ground", "right");
         Assert.Contains("Jumping Normal", game.Frame("right"));
         Assert.Contains("Base Normal", game.Frame("right ground"));
+        Assert.Contains("vel (4.00, 0.00)", game.Frame("right ground"));
+        game = Play("ground", "right run ground", "right run", "right", "right ground");
         Assert.Contains("vel (4.00, 0.00)", game.Frame("right ground"));
     }
 
