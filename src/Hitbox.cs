@@ -19,16 +19,16 @@ public class Hitbox : MonoBehaviour
     {
         if (collision.CompareTag("Player"))
         {
-            PlayerController AH = collision.transform.GetComponent<PlayerController>();
+            PlayerController player = collision.transform.GetComponent<PlayerController>();
             // A die hitbox kills outright; otherwise Power is the knockback impulse, applied
             // toward negative x whatever the player's facing.
             if (die)
             {
-                AH.Die();
+                player.Die();
             }
             else
             {
-                AH.TakeDamage(Power);
+                player.TakeDamage(Power);
             }
         }
     }
